@@ -98,7 +98,7 @@ public class DataAccessTests {
 
     [Fact]
     public void ChecksTheBackEndLogin() {
-        DataAccess db = Db.open(new dbConfig("SysData/" + Guid.NewGuid() + ".mdb"), "siteData.sql", tableName.userManager);
+        DataAccess db = Db.open(Db.fresh(), "siteData.sql", tableName.userManager);
         db.ExeSql("insert into userManager(userName, userPass) values('admin', '" + FunLib.ComputeMd5("secret") + "')");
         Assert.True(db.userIsExt("userName", "userPass", "admin", FunLib.ComputeMd5("secret")));
         Assert.False(db.userIsExt("userName", "userPass", "admin", FunLib.ComputeMd5("guess")));

@@ -18,8 +18,12 @@ static class Db {
         return db;
     }
 
+    public static dbConfig fresh() {
+        return new dbConfig("SysData/" + Guid.NewGuid() + ".mdb");
+    }
+
     public static DataAccess news(params string[] titles) {
-        return news(new dbConfig("SysData/" + Guid.NewGuid() + ".mdb"), titles);
+        return news(fresh(), titles);
     }
 
     public static DataAccess news(dbConfig dc, string[] titles) {

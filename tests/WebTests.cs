@@ -8,7 +8,7 @@ using Xunit;
 public class WebTests {
     [Fact]
     public void PagesByTable() {
-        dbConfig dc = new dbConfig("SysData/" + Guid.NewGuid() + ".mdb");
+        dbConfig dc = Db.fresh();
         Db.news(dc, new[] { "a", "b", "c", "d", "e" }).close();
         fenye fy = new fenye();
         Assert.Equal("5,4", Db.ids(fy.getDtFenYeCore(1, "news", "id", "id desc", 2, "id <> 0", dc)));
