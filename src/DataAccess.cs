@@ -122,7 +122,7 @@ namespace common {
 
             string sqlstr;
 
-            sqlstr = "update " + tName + " set " + keyStr + " = " + keyValue.ToString() + " where id = " + numStr(id);
+            sqlstr = "update " + tName + " set " + keyStr + " = " + keyValue.ToString(CultureInfo.InvariantCulture) + " where id = " + numStr(id);
 
             ExeSql(sqlstr);
         }
@@ -156,7 +156,7 @@ namespace common {
         //+不能为null 和 空 自动的赋值 
         public string insert() { //插入数据
             ExeSql("insert into " + tName + "(oTime) VALUES('" + DateTime.Now.ToString() + "')");
-            DataTable tDT = returnTable("select top 1 id from " + tName + " order by id desc");//返回最近的记录
+            DataTable tDT = returnTable("select @@IDENTITY as id");//返回本连接刚插入的记录id
             string t = tDT.Rows[0]["id"].ToString();
             return t;
         }
@@ -182,7 +182,7 @@ namespace common {
         }
 
         public void deleteAll(string keyStr, string ids) { //批量删除   
-            ExeSql("delete from " + tName + " where " + keyStr + " in(" + ids + ")");
+            ExeSql("delete from " + tName + " where " + keyStr + " in(" + numListStr(ids) + ")");
         }
         #endregion
 
@@ -196,7 +196,7 @@ namespace common {
         }
         public DataTable selectIn(string keyStr, string ids) {
             if (ids != "") {
-                return returnTable("select * from " + tName + " where " + keyStr + " in(" + ids + ")");
+                return returnTable("select * from " + tName + " where " + keyStr + " in(" + numListStr(ids) + ")");
             } else {
                 return (new DataTable());
             }

@@ -59,7 +59,7 @@ namespace common {
             this.PageSize = _PageSize;
             this.CurrPage = curPage;
 
-            if (RecordCount % PageSize == 0) {
+            if (RecordCount % PageSize == 0 && RecordCount != 0) {
                 PageNum = RecordCount / PageSize;
             } else {
                 PageNum = (RecordCount / PageSize) + 1;
@@ -130,7 +130,7 @@ namespace common {
         }
 
         public string retUrl(string n) {
-            string R_url = HttpContext.Current.Request.RawUrl.ToString();
+            string R_url = HttpUtility.HtmlAttributeEncode(HttpContext.Current.Request.RawUrl.ToString());
             if (regEx.Contains(R_url, "?")) {
                 if (regEx.Contains(R_url, fyKey + "=")) {//如果有.aspx?page= 261
                     return regEx.modiFenYeStr(R_url, fyKey + "=", n);

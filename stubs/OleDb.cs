@@ -1,7 +1,8 @@
 // Stand-in for the Jet OLE DB provider, which does not run off Windows. It holds only the members
 // that DataAccess calls and hands them on to SQLite through Mono.Data.Sqlite: the file named after
-// "Data source=" is opened as a SQLite database (schema in stubs/SysData/), and Jet's
-// "select top N ..." becomes "select ... limit N". Compiled into the library on non-Windows builds only.
+// "Data source=" is opened as a SQLite database (schema in stubs/SysData/); Jet's "select top N ..."
+// becomes "select ... limit N", and its @@IDENTITY becomes last_insert_rowid(). Compiled into the
+// library on non-Windows builds only.
 using System.Collections.Generic;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -42,7 +43,8 @@ namespace System.Data.OleDb {
             return cmd.ExecuteNonQuery();
         }
 
-        //select top N ... => select ... limit N, the limit at the end of that select: before its closing parenthesis when it is a subquery
+        //select top N ... => select ... limit N, the limit at the end of that select: before its closing parenthesis when it is a subquery;
+        //@@IDENTITY => last_insert_rowid(), the id this connection added last
         internal static string topToLimit(string sql) {
             StringBuilder sb = new StringBuilder();
             Stack<string> limits = new Stack<string>();//one entry per parenthesis level
@@ -59,6 +61,10 @@ namespace System.Data.OleDb {
                 } else if (c == ')' && limits.Count > 1) {
                     string n = limits.Pop();
                     if (n != null) sb.Append(" limit " + n);
+                } else if (string.Compare(sql, i, "@@IDENTITY", 0, 10, StringComparison.OrdinalIgnoreCase) == 0) {
+                    sb.Append("last_insert_rowid()");
+                    i += 9;
+                    continue;
                 } else {
                     Match m = top.Match(sql, i);
                     if (m.Success && (i == 0 || !char.IsLetterOrDigit(sql[i - 1]))) {

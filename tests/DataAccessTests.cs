@@ -67,7 +67,7 @@ public class DataAccessTests {
         db.delete("classId", 1);
         Assert.Equal("6,4", Db.ids(db.getListAll()));
         db.deleteAll("4");
-        db.deleteAll("title", "'f'");
+        db.deleteAll("classId", "2");
         Assert.Equal(0, db.getListAll().Rows.Count);
     }
 
@@ -110,6 +110,8 @@ public class DataAccessTests {
         DataAccess db = Db.news("a", "b");
         Assert.Throws<FormatException>(() => db.delete("1 or 1=1"));
         Assert.Throws<FormatException>(() => db.deleteAll("1,2)"));
+        Assert.Throws<FormatException>(() => db.deleteAll("classId", "1,2)"));
+        Assert.Throws<FormatException>(() => db.selectIn("classId", "1,2)"));
         Assert.Throws<FormatException>(() => db.modify("1 or 1=1", "title", "x"));
         Assert.Throws<FormatException>(() => db.getDtFenYe("1 or 1=1", "", 10, 1));
         Assert.Equal("2,1", Db.ids(db.getListAll()));

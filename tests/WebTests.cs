@@ -22,12 +22,13 @@ public class WebTests {
     public void WritesThePager() {
         Db.request("/news.aspx", "classId=1&page=2");
         string pager = fenye.createFenYe(25, 10, 2);
-        Assert.StartsWith("第2页 <a href=\"/news.aspx?classId=1&page=1\">首页</a> <a href=\"/news.aspx?classId=1&page=1\">上一页</a> <a href=\"/news.aspx?classId=1&page=3\">下一页</a> <a href=\"/news.aspx?classId=1&page=3\">尾页</a> 每页10条记录 共3页", pager);
-        Assert.EndsWith("<option value=\"/news.aspx?classId=1&page=2\" selected=\"selected\">第2页</option><option value=\"/news.aspx?classId=1&page=3\" >第3页</option></select>", pager);
+        Assert.StartsWith("第2页 <a href=\"/news.aspx?classId=1&amp;page=1\">首页</a> <a href=\"/news.aspx?classId=1&amp;page=1\">上一页</a> <a href=\"/news.aspx?classId=1&amp;page=3\">下一页</a> <a href=\"/news.aspx?classId=1&amp;page=3\">尾页</a> 每页10条记录 共3页", pager);
+        Assert.EndsWith("<option value=\"/news.aspx?classId=1&amp;page=2\" selected=\"selected\">第2页</option><option value=\"/news.aspx?classId=1&amp;page=3\" >第3页</option></select>", pager);
         Db.request("/news.aspx", "");
         Assert.Contains("<a href=\"/news.aspx?page=1\">下一页</a>", fenye.createFenYe(5, 10, 1));
-        Db.request("/news.aspx", "classId=1");
-        Assert.Contains("<a href=\"/news.aspx?classId=1&page=2\">下一页</a>", fenye.createFenYe(11, 10, 1));
+        Assert.Contains("<a href=\"/news.aspx?page=1\">下一页</a> <a href=\"/news.aspx?page=1\">尾页</a>", fenye.createFenYe(0, 10, 1));
+        Db.request("/news.aspx", "classId=1&q=say\"hi\"");
+        Assert.Contains("<a href=\"/news.aspx?classId=1&amp;q=say&quot;hi&quot;&page=2\">下一页</a>", fenye.createFenYe(11, 10, 1));
     }
 
     [Fact]
