@@ -36,16 +36,16 @@ namespace System.Data.OleDb {
         private static Regex top = new Regex(@"\G(select)\s+top\s+(\d+)\s*", RegexOptions.IgnoreCase);
 
         public OleDbCommand(string sqlstr, OleDbConnection connection) {
-            cmd = new SqliteCommand(topToLimit(sqlstr), connection.conn);
+            cmd = new SqliteCommand(jetToSqlite(sqlstr), connection.conn);
         }
 
         public int ExecuteNonQuery() {
             return cmd.ExecuteNonQuery();
         }
 
-        //select top N ... => select ... limit N, the limit at the end of that select: before its closing parenthesis when it is a subquery;
+        //Jet SQL for SQLite: select top N ... => select ... limit N, the limit at the end of that select: before its closing parenthesis when it is a subquery;
         //@@IDENTITY => last_insert_rowid(), the id this connection added last
-        internal static string topToLimit(string sql) {
+        internal static string jetToSqlite(string sql) {
             StringBuilder sb = new StringBuilder();
             Stack<string> limits = new Stack<string>();//one entry per parenthesis level
             limits.Push(null);
