@@ -27,8 +27,7 @@ namespace common {
             oleConnection = new OleDbConnection(dbStr);
             try {
                 oleConnection.Open();
-            } catch (Exception err) {
-                string m = err.ToString();
+            } catch {
             }
         }
         public void close() {
@@ -38,28 +37,22 @@ namespace common {
 
         #region 常用语句封装
         public DataTable returnTable(string sqlstr) {
-            try {
-                DataSet ds = new DataSet();
-                if (oleConnection.State == ConnectionState.Closed)
-                    oleConnection.Open();
-                OleDbCommand oleCommand = new OleDbCommand(sqlstr, oleConnection);
-                OleDbDataAdapter oleAdapter = new OleDbDataAdapter();
-                oleAdapter.SelectCommand = oleCommand;
-                oleAdapter.Fill(ds);
-                return ds.Tables[0];
-            } finally {
-            }
+            DataSet ds = new DataSet();
+            if (oleConnection.State == ConnectionState.Closed)
+                oleConnection.Open();
+            OleDbCommand oleCommand = new OleDbCommand(sqlstr, oleConnection);
+            OleDbDataAdapter oleAdapter = new OleDbDataAdapter();
+            oleAdapter.SelectCommand = oleCommand;
+            oleAdapter.Fill(ds);
+            return ds.Tables[0];
         }
 
         //增删改
         public void ExeSql(string sqlstr) {
-            try {
-                if (oleConnection.State == ConnectionState.Closed)
-                    oleConnection.Open();
-                OleDbCommand oleCommand = new OleDbCommand(sqlstr, oleConnection);
-                oleCommand.ExecuteNonQuery();
-            } finally {
-            }
+            if (oleConnection.State == ConnectionState.Closed)
+                oleConnection.Open();
+            OleDbCommand oleCommand = new OleDbCommand(sqlstr, oleConnection);
+            oleCommand.ExecuteNonQuery();
         }
 
         //单引号字符串转义
