@@ -167,7 +167,7 @@ namespace common {
             ExeSql("delete from " + tName + " where " + keyStr + " = '" + escStr(id) + "'");
         }
         public void delete(string keyStr, int id) {
-            ExeSql("delete from " + tName + " where " + keyStr + " = " + id + "");
+            ExeSql("delete from " + tName + " where " + keyStr + " = " + id);
         }
 
         public void deleteAll(string ids) { //批量删除
@@ -279,10 +279,10 @@ namespace common {
             string allsql;//所有数据的sql
 
             if (curPage == 1) { //page1:如果是第一页，就直接看数据表中的前几条0
-                allsql = "select top " + pagesize + " * from " + tName + " where " + tiaojian + "  order by " + orderByStr + "";//执行sql语句
+                allsql = "select top " + pagesize + " * from " + tName + " where " + tiaojian + "  order by " + orderByStr;//执行sql语句
             } else {
                 //公式 select top 4 * from 表 where ID not in(select top 5 ID from 表 order by ID desc) order by ID desc
-                allsql = "select top " + pagesize + " * from " + tName + " where " + tiaojian + " and " + orderName + " <(select min(" + orderName + ") from (select top " + (pagesize * (curPage - 1)) + " " + orderName + " from " + tName + " where " + tiaojian + " order by " + orderByStr + ") as t) order by " + orderByStr + "";//page分页原理
+                allsql = "select top " + pagesize + " * from " + tName + " where " + tiaojian + " and " + orderName + " <(select min(" + orderName + ") from (select top " + (pagesize * (curPage - 1)) + " " + orderName + " from " + tName + " where " + tiaojian + " order by " + orderByStr + ") as t) order by " + orderByStr;//page分页原理
             }
 
             //====处理

@@ -42,7 +42,7 @@ namespace common {
         public static string RequestQS(string keyName, int keyDValue) {
             string mukeyValue = "";
             if (HttpContext.Current.Request.QueryString[keyName] != null) {
-                mukeyValue = HttpContext.Current.Request.QueryString[keyName].ToString();
+                mukeyValue = HttpContext.Current.Request.QueryString[keyName];
                 if (!isNum(mukeyValue)) {//判断传入是否为数字 
                     mukeyValue = keyDValue.ToString();
                 }
@@ -55,7 +55,7 @@ namespace common {
         public static string RequestQS(string keyName, string keyDValue) {
             string mukeyValue = "";
             if (HttpContext.Current.Request.QueryString[keyName] != null) {
-                mukeyValue = HttpContext.Current.Request.QueryString[keyName].ToString();
+                mukeyValue = HttpContext.Current.Request.QueryString[keyName];
             } else {
                 mukeyValue = keyDValue;
             }

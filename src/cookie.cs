@@ -16,7 +16,7 @@ namespace common {
         public static string getCookie(string key) {
             string r = "err";
             if (HttpContext.Current.Request.Cookies[key] != null)
-                r = Convert.ToString(HttpContext.Current.Request.Cookies[key].Values["_value"]);
+                r = HttpContext.Current.Request.Cookies[key].Values["_value"];
             r = HttpUtility.UrlDecode(r);//还原去空格
             return r;
         }

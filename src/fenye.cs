@@ -29,10 +29,10 @@ namespace common {
             string allsql2;//所有数据
             //page1:如果是第一页，就直接看数据表中的前几条
             if (curPage == 1) {
-                allsql = "select top " + pagesize + " * from " + biaoname + " where " + tiaojian + "  order by " + orderName + "";//执行sql语句
+                allsql = "select top " + pagesize + " * from " + biaoname + " where " + tiaojian + "  order by " + orderName;//执行sql语句
                 mydt = mydb.returnTable(allsql);//执行sql语句
             } else {
-                allsql1 = "select top " + System.Convert.ToString(pagesize * curPage) + " * from " + biaoname + " where " + tiaojian + "  order by " + orderName + "";//获取前面大部分数据
+                allsql1 = "select top " + (pagesize * curPage) + " * from " + biaoname + " where " + tiaojian + "  order by " + orderName;//获取前面大部分数据
 
                 dt1 = mydb.returnTable(allsql1);//查询
 
@@ -84,7 +84,7 @@ namespace common {
         }
 
         public string retfenyeFront(string[] o) {
-            string myFenyeString = o[0].ToString();
+            string myFenyeString = o[0];
 
             //如果是首页
             myFenyeString = myFenyeString.Replace("$dijiye$", CurrPage.ToString());
@@ -113,7 +113,7 @@ namespace common {
             string seleRetStr = "";
             string myFenStr = "";
             for (int n = 1; n < (PageNum + 1); n++) {
-                myFenStr = o[1].ToString();
+                myFenStr = o[1];
                 myFenStr = myFenStr.Replace("$rawUrl$", retUrl(n.ToString()));
                 myFenStr = myFenStr.Replace("$selected$", this.retSelectStr(n));
                 myFenStr = myFenStr.Replace("$numN$", n.ToString());
@@ -130,7 +130,7 @@ namespace common {
         }
 
         public string retUrl(string n) {
-            string R_url = HttpUtility.HtmlAttributeEncode(HttpContext.Current.Request.RawUrl.ToString());
+            string R_url = HttpUtility.HtmlAttributeEncode(HttpContext.Current.Request.RawUrl);
             if (regEx.Contains(R_url, "?")) {
                 if (regEx.Contains(R_url, fyKey + "=")) {//如果有.aspx?page= 261
                     return regEx.modiFenYeStr(R_url, fyKey + "=", n);
