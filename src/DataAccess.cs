@@ -82,8 +82,7 @@ namespace common {
 
         #region 新增 update数据
         public DataTable getDtById(string id) {
-            DataTable nameDT = returnTable("select * from " + tName + " where id = " + numStr(id));
-            return nameDT;
+            return returnTable("select * from " + tName + " where id = " + numStr(id));
         }
 
         public DataTable selectByKey(string keyStr, int keyValue) {
@@ -149,9 +148,7 @@ namespace common {
         //+不能为null 和 空 自动的赋值 
         public string insert() { //插入数据
             ExeSql("insert into " + tName + "(oTime) VALUES('" + DateTime.Now.ToString() + "')");
-            DataTable tDT = returnTable("select @@IDENTITY as id");//返回本连接刚插入的记录id
-            string t = tDT.Rows[0]["id"].ToString();
-            return t;
+            return returnTable("select @@IDENTITY as id").Rows[0]["id"].ToString();//返回本连接刚插入的记录id
         }
         #endregion
 
@@ -289,8 +286,7 @@ namespace common {
             string allsql2 = "select * from " + tName + " where " + tiaojian;//所有数据
             RecordCount = returnTable(allsql2).Rows.Count;//总记录数
 
-            DataTable mydt = returnTable(allsql);
-            return mydt;
+            return returnTable(allsql);
         }
         #endregion
 

@@ -33,8 +33,7 @@ namespace common {
         /// <param name="n">正则全部替换</param>
         /// <returns></returns>
         public static string modiFenYeStr(string allStr, string _s1, string n) {
-            string mystring = Regex.Replace(allStr, (_s1 + @"\d+"), (_s1 + n));
-            return mystring;
+            return Regex.Replace(allStr, (_s1 + @"\d+"), (_s1 + n));
         }
     }
 
