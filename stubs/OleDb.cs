@@ -34,6 +34,7 @@ namespace System.Data.OleDb {
     internal class OleDbCommand {
         internal SqliteCommand cmd;
         private static Regex top = new Regex(@"\G(select)\s+top\s+(\d+)\s*", RegexOptions.IgnoreCase);
+        private const string identity = "@@IDENTITY";
 
         public OleDbCommand(string sqlstr, OleDbConnection connection) {
             cmd = new SqliteCommand(jetToSqlite(sqlstr), connection.conn);
@@ -61,9 +62,9 @@ namespace System.Data.OleDb {
                 } else if (c == ')' && limits.Count > 1) {
                     string n = limits.Pop();
                     if (n != null) sb.Append(" limit " + n);
-                } else if (string.Compare(sql, i, "@@IDENTITY", 0, 10, StringComparison.OrdinalIgnoreCase) == 0) {
+                } else if (string.Compare(sql, i, identity, 0, identity.Length, StringComparison.OrdinalIgnoreCase) == 0) {
                     sb.Append("last_insert_rowid()");
-                    i += 9;
+                    i += identity.Length - 1;
                     continue;
                 } else {
                     Match m = top.Match(sql, i);
